@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using MfpService.DTO.Workflows.Hq;
+
+namespace MfpService.DTO.Workflows
+{
+    public class HqWorkflow
+    {
+        public IEnumerable<Scenario1> Scenarios1 { get; set; }
+
+        public IEnumerable<Scenario2> Scenarios2 { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using MfpService.DTO.Workflows;
+
+namespace MfpService.DTO
+{
+    public class Configuration
+    {
+        public CheckWorkflow CheckWorkflow { get; set; }
+
+        public HqWorkflow HqWorkflow { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using MfpService.DTO;
+
+namespace MfpService.Services.Contracts
+{
+    public interface IConfigurationService
+    {
+        Configuration Configuration { get; set; }
+    }
+}
