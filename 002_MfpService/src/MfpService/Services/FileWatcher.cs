@@ -45,8 +45,11 @@ namespace MfpService.Services
         {
             Log.Debug("{file} Deleted", fileName);
             var file = Path.GetFileNameWithoutExtension(fileName);
-            extPendingFiles.Remove(file);
-            pendingFiles.Remove(file);
+            lock (_pendingFiles)
+            {
+                extPendingFiles.Remove(file);
+                pendingFiles.Remove(file);
+            }
         }
 
         private void ProcessFile(string fileName, ISet<string> extPendingFiles, ISet<string> pendingFiles)
@@ -54,18 +57,21 @@ namespace MfpService.Services
             Log.Debug("{file} Created", fileName);
             var file = Path.GetFileNameWithoutExtension(fileName);
 
-            if (extPendingFiles.Contains(file))
+            lock (_pendingFiles)
             {
-                return;
-            }
-            if (pendingFiles.Remove(file))
-            {
-                PutToQueue(file);
-            }
-            else
-            {
-                extPendingFiles.Add(file);
-                pendingFiles.Add(file);
+                if (extPendingFiles.Contains(file))
+                {
+                    return;
+                }
+                if (pendingFiles.Remove(file))
+                {
+                    PutToQueue(file);
+                }
+                else
+                {
+                    extPendingFiles.Add(file);
+                    pendingFiles.Add(file);
+                }
             }
         }
 
