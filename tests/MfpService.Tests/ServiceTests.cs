@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Autofac;
 using MfpService.Logic.Contracts;
 using MfpService.Services;
+using Serilog;
+using Serilog.Core;
+using Serilog.Events;
 using Xunit;
 
 namespace MfpService.Tests
@@ -16,7 +21,21 @@ namespace MfpService.Tests
         public override void Dispose()
         {
             _worker?.Stop().Wait(5000);
+            Log.CloseAndFlush();
             base.Dispose();
+        }
+
+        private class ErrorSink : ILogEventSink
+        {
+            public readonly ConcurrentQueue<string> Messages = new ConcurrentQueue<string>();
+
+            public void Emit(LogEvent logEvent)
+            {
+                if (logEvent.Level == LogEventLevel.Error)
+                {
+                    Messages.Enqueue(logEvent.RenderMessage());
+                }
+            }
         }
 
         private void Start(string workflows, params string[] folders)
@@ -131,20 +150,35 @@ namespace MfpService.Tests
         }
 
         [Fact]
-        public void LockedFile_WaitedForThenProcessed()
+        public void FailedMove_ErrorLoggedAndNextPairProcessed()
+        {
+            var errors = new ErrorSink();
+            Log.Logger = new LoggerConfiguration().WriteTo.Sink(errors).CreateLogger();
+            Start("{'CheckWorkflow':{'Scenarios2':[{'TempFolder':'temp','Destination':'dest'}]}}", "temp", "dest");
+            Write("dest/b.TIFF", "temp/b.TIFF", "temp/b.xml");
+
+            Write("temp/next.TIFF", "temp/next.xml");
+
+            Assert.True(Eventually(() => File.Exists("dest/next.TODO")));
+            Assert.True(Eventually(() => errors.Messages.Contains("Can not process \"b\"")));
+        }
+
+        [Fact]
+        public void LockedFile_WaitedForThenProcessed_BeforeTheNextPair()
         {
             Start("{'CheckWorkflow':{'Scenarios1':[{'Destination':'c1'}]}}", "c1");
 
             using (new FileStream("c1/locked.TIFF", FileMode.Create, FileAccess.Write, FileShare.None))
             {
                 Write("c1/locked.xml");
+                Thread.Sleep(500);
                 Write("c1/next.TIFF", "c1/next.xml");
 
-                Assert.True(Eventually(() => File.Exists("c1/next.TODO")));
-                Assert.False(File.Exists("c1/locked.TODO"));
+                Thread.Sleep(1000);
+                Assert.False(File.Exists("c1/locked.TODO") || File.Exists("c1/next.TODO"));
             }
 
-            Assert.True(Eventually(() => File.Exists("c1/locked.TODO")));
+            Assert.True(Eventually(() => File.Exists("c1/locked.TODO") && File.Exists("c1/next.TODO")));
         }
     }
 }

@@ -34,7 +34,7 @@ namespace MfpService.Logic
                 {
                     var newFile = await Watcher.FilesQueue.TakeAsync(cancellation);
 
-                    ProcessFile(newFile, cancellation);
+                    await ProcessFile(newFile, cancellation);
 
                     if (cancellation.IsCancellationRequested)
                     {
@@ -120,6 +120,10 @@ namespace MfpService.Logic
             catch (OperationCanceledException)
             {
                 Log.Information("ProcessFile Cancelled");
+            }
+            catch (Exception e)
+            {
+                Log.Error(e, "Can not process {file}", newFile);
             }
         }
     }
