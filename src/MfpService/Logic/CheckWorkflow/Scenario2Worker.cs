@@ -18,7 +18,7 @@ namespace MfpService.Logic.CheckWorkflow
         
         protected override void LogStart()
         {
-            Log.Information("Starting Check Scenario2 {Name} for {Destination}", _config.Name, _config.TempFolder);
+            Log.Information("Starting Check Scenario2 {Name} for {TempFolder}", _config.Name, _config.TempFolder);
         }
 
         protected override void InternalProcessFiles(string fileName)
